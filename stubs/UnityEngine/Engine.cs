@@ -128,7 +128,18 @@ namespace UnityEngine
 
     public static class AudioListener
     {
-        public static float volume = 1;
+        static float _volume = 1;
+
+        public static float volume
+        {
+            get => _volume;
+            set
+            {
+                if (value != _volume)
+                    Debug.Log("volume " + value);
+                _volume = value;
+            }
+        }
     }
 
     // Kept in memory.

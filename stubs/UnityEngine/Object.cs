@@ -43,7 +43,7 @@ namespace UnityEngine
         public readonly Transform transform;
         public bool activeSelf { get; private set; } = true;
         internal bool kept;
-        internal readonly List<Component> components = new List<Component>();
+        public readonly List<Component> components = new List<Component>();
 
         public GameObject(string name)
         {
@@ -167,21 +167,34 @@ namespace UnityEngine
             foreach (var b in behaviours.Where(b => !b.started))
             {
                 b.started = true;
-                b.Call("Start");
+                Run(b, "Start");
             }
             if (Time.timeScale > 0)
             {
-                behaviours.ForEach(b => b.Call("FixedUpdate"));
+                behaviours.ForEach(b => Run(b, "FixedUpdate"));
                 foreach (var r in All<Rigidbody2D>())
                     r.transform.position += (Vector3)(r.velocity * Time.deltaTime);
             }
-            behaviours.ForEach(b => b.Call("Update"));
+            behaviours.ForEach(b => Run(b, "Update"));
             foreach (var g in pending.Where(p => p.Value <= Time.time).Select(p => p.Key).ToList())
             {
                 pending.Remove(g);
                 Kill(g, true);
             }
             Input.keys.Clear();
+        }
+
+        // As in Unity, a script that throws is logged and the others run on.
+        static void Run(MonoBehaviour b, string method)
+        {
+            try
+            {
+                b.Call(method);
+            }
+            catch (Exception e)
+            {
+                Debug.Log($"{e.GetType().Name} in {b.GetType().Name}.{method}: {e.Message}");
+            }
         }
 
         // Removes an object with its components and children.
