@@ -17,8 +17,9 @@ public class MainMenuButtons : MonoBehaviour
     void Start()
     {
         // A GameObject named MenuMusic with an AudioSource must exist and be active when this
-        // scene starts, or the lookup fails.
-        menuMusic = GameObject.Find("MenuMusic").GetComponent<AudioSource>();
+        // scene starts, or the lookup fails. Once one is kept, it is taken over the copy that a
+        // reloaded menu brings, which destroys itself.
+        menuMusic = (MenuMusic.instance != null ? MenuMusic.instance.gameObject : GameObject.Find("MenuMusic")).GetComponent<AudioSource>();
         menuMusic.Play();
 
         // AudioListener.volume is global, so this mutes or unmutes every source in every scene

@@ -212,7 +212,7 @@ public class MyPlayer : MonoBehaviour
             hurtSound.Play();
         }
         
-        if (currentHealth <= 0)
+        if (currentHealth <= 0 && !dead)
         {
             makeDead();
         }

@@ -73,7 +73,8 @@ namespace UnityEngine
 
         public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
 
-        public static GameObject Find(string name) => Host.objects.FirstOrDefault(o => o.name == name && o.activeInHierarchy);
+        // Unity promises no order among objects of one name; this gives the newest.
+        public static GameObject Find(string name) => Host.objects.LastOrDefault(o => o.name == name && o.activeInHierarchy);
 
         // How a UI button, an event trigger or a physics contact reaches a script.
         public void SendMessage(string methodName, object value = null)
