@@ -50,7 +50,7 @@ public class MyPlayer : MonoBehaviour
     public Image damageScreen; // 为hurts面板
     // 碰到危险
     private bool damaged;
-    private Color damagedColour = new Color(0f, 0f, 00f, 0.7f);
+    private Color damagedColour = new Color(0f, 0f, 0f, 0.7f);
     private float smoothColour = 5f; // 插值
     private AudioSource hurtSound;
     #endregion
@@ -147,11 +147,11 @@ public class MyPlayer : MonoBehaviour
                 myAnim.SetBool("jumpfire", true); // 跳起来状态
             }
             // Horizontal speed up to 0.12 counts as standing still.
-            if (Mathf.Abs(myRB.velocity.x) > Mathf.Abs(0.12f))
+            if (Mathf.Abs(myRB.velocity.x) > 0.12f)
             {
                 myAnim.SetBool("walkfire", true);
             }
-            else if (Mathf.Abs(myRB.velocity.x) <= Mathf.Abs(0.12f))
+            else if (Mathf.Abs(myRB.velocity.x) <= 0.12f)
             {
                 myAnim.SetTrigger("fire");
             }
